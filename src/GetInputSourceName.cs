@@ -56,9 +56,7 @@ namespace GetInputSourceName {
                         break;
                     }
             }
-            // Every code produced here is 0 or negative, so this returns 0 even on failure;
-            // callers must read the printed text, not the exit code, to tell outcomes apart.
-            return returnCode > 0 ? 1 : 0;
+            return returnCode < 0 ? 1 : 0;
         }
 
         private static string inputSourceName = string.Empty;
@@ -71,7 +69,7 @@ namespace GetInputSourceName {
             ftfName = args[2].Trim().ToUpper();
 
             string assemblyPath = new FileInfo(Assembly.GetEntryAssembly().Location).Directory.ToString();
-            configurationPath = assemblyPath + "\\" + "EPBatchFacility.xml";
+            configurationPath = Path.Combine(assemblyPath, "EPBatchFacility.xml");
 
             // The fourth argument is optional; when absent, table names are printed. Matching is
             // case-sensitive.
