@@ -31,8 +31,8 @@ namespace GetInputSourceName {
                 returnCode = (int)ReturnCode.ARGUMENT_MISSING;
             } else {
                 try {
-                    GetInputSourceName gettr = new GetInputSourceName(args);
-                    returnCode = gettr.GetName();
+                    GetInputSourceName getter = new GetInputSourceName(args);
+                    returnCode = getter.GetName();
                 }
                 catch (Exception ex) {
                     Console.WriteLine(ex.Message);
