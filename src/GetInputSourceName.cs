@@ -39,16 +39,14 @@ namespace GetInputSourceName {
                     returnCode = (int)ReturnCode.CANNOT_DETERMINE;
                 }
             }
-            // Built after the try so the message still names the feed when construction fails; if
-            // failure comes before args[2] is read, the brackets are empty.
-            string ftfDisplayName = "[" + ftfName + "]";
+            // ftfName is still empty here if failure came before args[2] was read.
             switch (returnCode) {
                 case (int)ReturnCode.ARGUMENT_MISSING: {
                         Console.WriteLine("Usage: [user] [data source] [FTF] [names/tables]");
                         break;
                     }
                 case (int)ReturnCode.CANNOT_DETERMINE: {
-                        Console.WriteLine("Cannot determine input source name for FTF " + ftfDisplayName);
+                        Console.WriteLine("Cannot determine input source name for FTF [" + ftfName + "]");
                         break;
                     }
                 default: {
@@ -87,7 +85,7 @@ namespace GetInputSourceName {
         }
 
         private int GetName() {
-            int returnCode = ((int)ReturnCode.CANNOT_DETERMINE);
+            int returnCode = (int)ReturnCode.CANNOT_DETERMINE;
             ConfigurationManager configurationManager = ConfigurationManager.Instance;
             configurationManager.Initialize(configurationPath);
             string password = configurationManager.PasswordForKey(login, login);
